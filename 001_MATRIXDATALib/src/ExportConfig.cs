@@ -133,6 +133,7 @@ public partial class ExportConfigTransform {
     [System.Xml.Serialization.XmlElementAttribute("AppliesTo", typeof(ExportConfigTransformAppliesTo))]
     [System.Xml.Serialization.XmlElementAttribute("Expression", typeof(string))]
     [System.Xml.Serialization.XmlElementAttribute("FunctionName", typeof(string))]
+    [System.Xml.Serialization.XmlChoiceIdentifierAttribute("ItemsElementName")]
     public object[] Items {
         get {
             return this.itemsField;
@@ -798,4 +799,433 @@ public enum ExportConfigTransformType {
     
     /// <remarks/>
     Expression,
+}
+
+// Members that ReportXmlBuilder reads, in the same generated form.
+
+public partial class ExportConfig {
+
+    private ExportConfigFields fieldsField;
+
+    private ExportConfigTransform[] transformOutputsField;
+
+    private string textField;
+
+    /// <remarks/>
+    public ExportConfigFields Fields {
+        get {
+            return this.fieldsField;
+        }
+        set {
+            this.fieldsField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlArrayItemAttribute("Transform", IsNullable=false)]
+    public ExportConfigTransform[] TransformOutputs {
+        get {
+            return this.transformOutputsField;
+        }
+        set {
+            this.transformOutputsField = value;
+        }
+    }
+
+    /// <remarks/>
+    public string Text {
+        get {
+            return this.textField;
+        }
+        set {
+            this.textField = value;
+        }
+    }
+}
+
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+public partial class ExportConfigFields {
+
+    private ExportConfigFieldsField[] fieldField;
+
+    private string separatorField;
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlElementAttribute("Field")]
+    public ExportConfigFieldsField[] Field {
+        get {
+            return this.fieldField;
+        }
+        set {
+            this.fieldField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string Separator {
+        get {
+            return this.separatorField;
+        }
+        set {
+            this.separatorField = value;
+        }
+    }
+}
+
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+public partial class ExportConfigFieldsField {
+
+    private string titleField;
+
+    private string resultField;
+
+    private int matrixField;
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string Title {
+        get {
+            return this.titleField;
+        }
+        set {
+            this.titleField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string Result {
+        get {
+            return this.resultField;
+        }
+        set {
+            this.resultField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public int Matrix {
+        get {
+            return this.matrixField;
+        }
+        set {
+            this.matrixField = value;
+        }
+    }
+}
+
+public partial class ExportConfigTransform {
+
+    private bool allField;
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public bool All {
+        get {
+            return this.allField;
+        }
+        set {
+            this.allField = value;
+        }
+    }
+}
+
+public partial class ExportConfigTable {
+
+    private string sampleTypesField;
+
+    private ExportConfigTableColumn[] columnsField;
+
+    private bool includeHeadingsField;
+
+    private ExportConfigTableColumnSeparator columnSeparatorField;
+
+    private bool columnSeparatorSpecifiedField;
+
+    private bool includeFlaggedGroupsField;
+
+    private bool includeFlaggedGroupsSpecifiedField;
+
+    private ExportConfigTableTextSubstitute[] textSubstituteField;
+
+    private bool includeSampleIDsColumnField;
+
+    private bool includeSampleIDsColumnSpecifiedField;
+
+    private bool includePositionIDsColumnField;
+
+    private bool includePositionIDsColumnSpecifiedField;
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string SampleTypes {
+        get {
+            return this.sampleTypesField;
+        }
+        set {
+            this.sampleTypesField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlArrayItemAttribute("Column", IsNullable=false)]
+    public ExportConfigTableColumn[] Columns {
+        get {
+            return this.columnsField;
+        }
+        set {
+            this.columnsField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public bool IncludeHeadings {
+        get {
+            return this.includeHeadingsField;
+        }
+        set {
+            this.includeHeadingsField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public ExportConfigTableColumnSeparator ColumnSeparator {
+        get {
+            return this.columnSeparatorField;
+        }
+        set {
+            this.columnSeparatorField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
+    public bool ColumnSeparatorSpecified {
+        get {
+            return this.columnSeparatorSpecifiedField;
+        }
+        set {
+            this.columnSeparatorSpecifiedField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public bool IncludeFlaggedGroups {
+        get {
+            return this.includeFlaggedGroupsField;
+        }
+        set {
+            this.includeFlaggedGroupsField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
+    public bool IncludeFlaggedGroupsSpecified {
+        get {
+            return this.includeFlaggedGroupsSpecifiedField;
+        }
+        set {
+            this.includeFlaggedGroupsSpecifiedField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlElementAttribute("TextSubstitute")]
+    public ExportConfigTableTextSubstitute[] TextSubstitute {
+        get {
+            return this.textSubstituteField;
+        }
+        set {
+            this.textSubstituteField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public bool IncludeSampleIDsColumn {
+        get {
+            return this.includeSampleIDsColumnField;
+        }
+        set {
+            this.includeSampleIDsColumnField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
+    public bool IncludeSampleIDsColumnSpecified {
+        get {
+            return this.includeSampleIDsColumnSpecifiedField;
+        }
+        set {
+            this.includeSampleIDsColumnSpecifiedField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public bool IncludePositionIDsColumn {
+        get {
+            return this.includePositionIDsColumnField;
+        }
+        set {
+            this.includePositionIDsColumnField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
+    public bool IncludePositionIDsColumnSpecified {
+        get {
+            return this.includePositionIDsColumnSpecifiedField;
+        }
+        set {
+            this.includePositionIDsColumnSpecifiedField = value;
+        }
+    }
+}
+
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+public partial class ExportConfigTableColumn {
+
+    private int matrixField;
+
+    private bool matrixSpecifiedField;
+
+    private int transformTableDataField;
+
+    private bool transformTableDataSpecifiedField;
+
+    private string textField;
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public int Matrix {
+        get {
+            return this.matrixField;
+        }
+        set {
+            this.matrixField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
+    public bool MatrixSpecified {
+        get {
+            return this.matrixSpecifiedField;
+        }
+        set {
+            this.matrixSpecifiedField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public int TransformTableData {
+        get {
+            return this.transformTableDataField;
+        }
+        set {
+            this.transformTableDataField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
+    public bool TransformTableDataSpecified {
+        get {
+            return this.transformTableDataSpecifiedField;
+        }
+        set {
+            this.transformTableDataSpecifiedField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string Text {
+        get {
+            return this.textField;
+        }
+        set {
+            this.textField = value;
+        }
+    }
+}
+
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+public partial class ExportConfigTableTextSubstitute {
+
+    private string originalField;
+
+    private string replaceWithField;
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string Original {
+        get {
+            return this.originalField;
+        }
+        set {
+            this.originalField = value;
+        }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string ReplaceWith {
+        get {
+            return this.replaceWithField;
+        }
+        set {
+            this.replaceWithField = value;
+        }
+    }
+}
+
+/// <remarks/>
+[System.SerializableAttribute()]
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]
+[System.Xml.Serialization.XmlTypeAttribute(IncludeInSchema=false)]
+public enum ItemsChoiceType2 {
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlEnumAttribute("##any:")]
+    Item,
+    
+    /// <remarks/>
+    AppliesTo,
+    
+    /// <remarks/>
+    Expression,
+    
+    /// <remarks/>
+    FunctionName,
 }

@@ -6,7 +6,6 @@ namespace MANTAENUMSLib
     /// <summary>
     /// Represents the type of a given observation
     /// </summary>
-    [TypeIdentifier("6f858cb7-356b-11d5-84b5-0050dae00239", "MANTAENUMSLib.READINGTYPE")]
     public enum READINGTYPE
     {
         /// <summary>
@@ -38,7 +37,6 @@ namespace MANTAENUMSLib
     /// <summary>
     /// Represents the read status of a counter
     /// </summary>
-    [TypeIdentifier("6f858cb7-356b-11d5-84b5-0050dae00239", "MANTAENUMSLib.READSTATUS")]
     public enum READSTATUS
     {
         /// <summary>
@@ -75,7 +73,6 @@ namespace MANTAENUMSLib
     /// <summary>
     /// Represents the user flagged status of a counter
     /// </summary>
-    [TypeIdentifier("6f858cb7-356b-11d5-84b5-0050dae00239", "MANTAENUMSLib.USERSTATUS")]
     public enum USERSTATUS
     {
         /// <summary>
@@ -109,7 +106,6 @@ namespace MANTAENUMSLib
     /// <summary>
     /// Represents the automatic flagging status of a counter
     /// </summary>
-    [TypeIdentifier("6f858cb7-356b-11d5-84b5-0050dae00239", "MANTAENUMSLib.AUTOFLAGSTATUS")]
     public enum AUTOFLAGSTATUS
     {
         /// <summary>
@@ -131,7 +127,6 @@ namespace MANTAENUMSLib
     /// <summary>
     /// Error messages from calculations
     /// </summary>
-    [TypeIdentifier("6f858cb7-356b-11d5-84b5-0050dae00239", "MANTAENUMSLib.CALCULATEDSTATUS")]
     public enum CALCULATEDSTATUS
     {
         /// <summary>

@@ -6,7 +6,6 @@ namespace MASSDATALib
     /// Embedded interop type: the GUID, not the .NET name, ties this interface to the COM
     /// component, so it must match exactly.
     /// </summary>
-    [TypeIdentifier()]
     [Guid("F2EB7DAD-22C5-11D5-8499-0050DAE00239"), ComImport()]
     public interface IAssayProtocol
     {

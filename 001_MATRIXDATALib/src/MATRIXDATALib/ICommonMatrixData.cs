@@ -9,7 +9,6 @@ namespace MATRIXDATALib
     /// </summary>
     [ComImport()]
     [Guid("2BF13AB1-E097-11D4-845B-0050DAE00239")]
-    [TypeIdentifier()]
     public interface ICommonMatrixData
     {
         /// <summary>

@@ -8,7 +8,6 @@ namespace MATRIXDATALib
     /// </summary>
     [ComImport()]
     [Guid("BC195201-E0B7-11D4-845B-0050DAE00239")]
-    [TypeIdentifier()]
     public interface IEndpointWellData : IStatusesBase
     {
         /// <summary>

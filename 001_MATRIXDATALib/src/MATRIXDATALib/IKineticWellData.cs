@@ -7,7 +7,6 @@ namespace MATRIXDATALib
     /// </summary>
     [ComImport()]
     [Guid("BC195208-E0B7-11D4-845B-0050DAE00239")]
-    [TypeIdentifier()]
     public interface IKineticWellData : IStatusesBase
     {
         /// <summary>

@@ -10,7 +10,6 @@ namespace MATRIXDATALib
     [ComImport()]
     [Guid("2BF13AB5-E097-11D4-845B-0050DAE00239")]
     [DefaultMember("Item")]
-    [TypeIdentifier()]
     
     public interface IMatrixDataCollection : IEnumerable
     {

@@ -7,7 +7,6 @@ namespace MATRIXDATALib
     /// </summary>
     [ComImport()]
     [Guid("DC2FDE4F-ECE7-4FD4-BF16-DFE2CFBFB58D")]
-    [TypeIdentifier()]
     public interface IMatrixFlaggedReason
     {
         /// <summary>

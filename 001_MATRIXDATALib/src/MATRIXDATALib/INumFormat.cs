@@ -7,7 +7,6 @@ namespace MATRIXDATALib
     /// </summary>
     [ComImport()]
     [Guid("6f861e0f-ebf3-4885-a428-620017a963b6")]
-    [TypeIdentifier()]
     public interface INumFormat
     {
         /// <summary>

@@ -8,7 +8,6 @@ namespace MATRIXDATALib
     /// </summary>
     [ComImport()]
     [Guid("C9421E9A-E0CA-11D4-845B-0050DAE00239")]
-    [TypeIdentifier()]
     public interface IStatusesBase
     {
         /// <summary>

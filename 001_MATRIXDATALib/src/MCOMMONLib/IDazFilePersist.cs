@@ -8,7 +8,6 @@ namespace MCOMMONLib
     /// </summary>
     [ComImport()]
     [Guid("B97D536E-22CC-11D5-8499-0050DAE00239")]
-    [TypeIdentifier()]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IDazFilePersist
     {

@@ -16,7 +16,7 @@ namespace MantaNet
             // return null (no fields, no headings, no text) are left out and the nested row
             // sequences from CreateRowsForTypes become direct children of the table.
             return new XDocument(new XElement("Report", CreateFields(ra, exportConfig.Fields , Path.GetFileNameWithoutExtension(outputFilePath)), 
-                                                        CreateTransformOutputs(ra, exportConfig.TransformOutputs), CreateTable(ra, exportConfig.Table),
+                                                        CreateTransformOutputs(ra, exportConfig.TransformOutputs), exportConfig.Table.Select(table => CreateTable(ra, table)),
                                                         CreateText(exportConfig.Text )));
         }
 

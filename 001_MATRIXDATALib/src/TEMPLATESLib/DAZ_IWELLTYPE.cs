@@ -5,7 +5,6 @@ namespace TEMPLATESLib
     /// <summary>
     /// Well types; values are explicit so they stay fixed to the COM type library.
     /// </summary>
-    [TypeIdentifier("7c6cdc67-1d0e-11d4-833b-0050dae00239", "TEMPLATESLib.DAZ_IWELLTYPE")]
     public enum DAZ_IWELLTYPE
     {
         /// <summary>

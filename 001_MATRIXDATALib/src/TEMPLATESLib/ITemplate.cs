@@ -9,7 +9,6 @@ namespace TEMPLATESLib
     /// </summary>
     [ComImport()]
     [Guid("7C6CDC73-1D0E-11D4-833B-0050DAE00239")]
-    [TypeIdentifier()]
     public interface ITemplate
     {
         /// <summary>

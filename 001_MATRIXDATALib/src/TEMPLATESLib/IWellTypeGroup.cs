@@ -7,7 +7,6 @@ namespace TEMPLATESLib
     /// </summary>
     [ComImport()]
     [Guid("F1E448BB-273E-11D4-834D-0050DAE00239")]
-    [TypeIdentifier()]
     public interface IWellTypeGroup
     {
         /// <summary>

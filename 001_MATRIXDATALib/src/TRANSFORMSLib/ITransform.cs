@@ -7,7 +7,6 @@ namespace TRANSFORMSLib
     /// </summary>
     [ComImport()]
     [Guid("42A63B15-EC93-11D4-846C-0050DAE00239")]
-    [TypeIdentifier()]
     public interface ITransform
     {
         /// <summary>

@@ -10,7 +10,6 @@ namespace TRANSFORMSLib
     [ComImport()]
     [Guid("563ADD49-F76D-11D4-847B-0050DAE00239")]
     [DefaultMember("Item")]
-    [TypeIdentifier()]
     public interface ITransformCollection : IEnumerable
     {
         /// <summary>

@@ -111,7 +111,7 @@ namespace MantaNet.MantaAccess
         /// pairs with layout detail entry 1. Dictionary.Add throws ArgumentException if two entries
         /// produce the same key.
         /// </summary>
-        internal Dictionary<Tuple<int, int>, string> GetTableDataDictionaryForTransform(int transformNum, int plateNum, int tableDataColNum)
+        internal Dictionary<Tuple<int, int>, string> GetTableDataDictionaryForTransform(int transformNum, int plateNum, int tableDataColNum = 1)
         {
             // TableData is stored in globalNum order, even if the PlateLayout is using local numbering
             var tableData = GetTableDataForTransform(transformNum, plateNum, tableDataColNum).ToList();
@@ -121,8 +121,8 @@ namespace MantaNet.MantaAccess
             var platelayout = GetPlateLayoutWithLocalNumbering(plateNum);
             for (int tableStringIndex = 1; tableStringIndex <= numGroups; ++tableStringIndex)
             {
-                var typeId = platelayout.DetailGroupType[tableStringIndex];
-                var globalGroupId = platelayout.DetailGroupNumber[tableStringIndex];
+                var typeId = platelayout.get_DetailGroupType(tableStringIndex);
+                var globalGroupId = platelayout.get_DetailGroupNumber(tableStringIndex);
                 var localGroupId = ConvertLocalGroupNumberToGlobal(plateNum, typeId, globalGroupId);
                 // tableData is a 0-based list, while the layout details are indexed from 1.
                 ret.Add(new Tuple<int, int>(typeId, localGroupId), tableData[tableStringIndex - 1]);
@@ -520,7 +520,7 @@ namespace MantaNet.MantaAccess
             {
                 if (statuses.CalculatedStatus == CALCULATEDSTATUS.CALCULATEDSTATUS_OK || statuses.CalculatedStatus == CALCULATEDSTATUS.CALCULATEDSTATUS_NOTYET)
                 {
-                    if (statuses.UserStatus == USERSTATUS.USERSTATUS_NONE
+                    if (statuses.UserStatus == USERSTATUS.USERSTATUS_NOTFLAGGED
                         || statuses.UserStatus == USERSTATUS.USERSTATUS_HIGHLIGHTED)
                     {
                         if (statuses.AutoFlagStatus != AUTOFLAGSTATUS.AUTOFLAGSTATUS_YES)
@@ -589,7 +589,7 @@ namespace MantaNet.MantaAccess
                     numTransforms));
             }
 
-            ITransform ret = configuredTransforms.Item(transformNum);
+            ITransform ret = (ITransform)configuredTransforms.Item(transformNum);
 
             return ret;
         }
@@ -714,7 +714,7 @@ namespace MantaNet.MantaAccess
             CheckPlateNumOneBased(plateNum);
             CheckGroupNum(localGroupNum);
             
-            var firstGroupIdForType = this.GetPlateLayoutToRead(plateNum).DetailLowestGroupNumOfType[type];
+            var firstGroupIdForType = this.GetPlateLayoutToRead(plateNum).get_DetailLowestGroupNumOfType(type);
             // Zero means the plate holds no group of this type.
             if (firstGroupIdForType == 0)
             {
@@ -920,7 +920,7 @@ namespace MantaNet.MantaAccess
         {
             throw new MantaAccessResultsException(
                 string.Format("There number of defined GLP fields {0} does not match the number specified in the protocol {1}.",
-                numValues, numFields));
+                numFields, numValues));
         }
 
         string val = glpDynamic.Data[index + 1];
@@ -949,9 +949,9 @@ namespace MantaNet.MantaAccess
 
             this.assayProtocolVersionToUse = this.assayResultsVersionToUse.AssayProtocol;
 
-            this.TransformManager = this.assayProtocolVersionToUse.TransformManager;
+            this.TransformManager = (TransformManager)this.assayProtocolVersionToUse.TransformManager;
             this.Template = this.TransformManager.Template;
-            this.WellTypesManager = this.Template.WellTypesManager;
+            this.WellTypesManager = (WellTypesManager)this.Template.WellTypesManager;
             this.ProtocolName = this.assayProtocolVersionToUse.Name;
             // Counts only the layouts to read, not all plate layouts.
             this.NumPlatesRead = ((PlateLayouts)this.Template.PlateLayoutsToRead).Count;
