@@ -52,7 +52,7 @@ namespace Tests
             var config = FileHelpers.Deserialize<ExportConfig>(Sample("Replicates.exportconfig"));
 
             Assert.Equal(":", config.Fields.Separator);
-            Assert.Equal(new[] { "Dilution", "Operator", "Report", "Mean", "Lot" }, config.Fields.Field.Select(f => f.Title));
+            Assert.Equal(new[] { "Dilution", "Operator", "Report", "Mean", "Batch" }, config.Fields.Field.Select(f => f.Title));
             Assert.Equal(2, config.Fields.Field[0].Matrix);
             Assert.Equal(0, config.Fields.Field[1].Matrix);
             Assert.Equal("Exported from the sample results.", config.Text);

@@ -354,7 +354,7 @@ namespace MantaNet
             }
             if (text.Contains("{Results}"))
             {
-                var results = Path.GetFileNameWithoutExtension(ra.LoadedArsFilePath);
+                var results = Path.GetFileNameWithoutExtension(ra.FileName);
                 text = text.Replace("{Results}", results);
             }
             return text;
