@@ -156,18 +156,28 @@ namespace MantaHost
         }
     }
 
-    public class PlateLayouts : TEMPLATESLib.PlateLayouts
+    /// <summary>
+    /// The host's collections: counted, enumerable, and their items numbered from 1.
+    /// </summary>
+    public class Collection<T>
     {
-        private readonly List<PlateLayout> layouts;
+        protected readonly List<T> Items;
 
-        public PlateLayouts(IEnumerable<PlateLayout> layouts)
+        public Collection(IEnumerable<T> items)
         {
-            this.layouts = layouts.ToList();
+            Items = items.ToList();
         }
 
-        public int Count { get { return layouts.Count; } }
-        public object Item(object index) { return layouts[Convert.ToInt32(index) - 1]; }
-        public IEnumerator GetEnumerator() { return layouts.GetEnumerator(); }
+        public int Count { get { return Items.Count; } }
+        public object Item(object index) { return Items[Convert.ToInt32(index) - 1]; }
+        public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
+    }
+
+    public class PlateLayouts : Collection<PlateLayout>, TEMPLATESLib.PlateLayouts
+    {
+        public PlateLayouts(IEnumerable<PlateLayout> layouts) : base(layouts)
+        {
+        }
     }
 
     /// <summary>
@@ -281,18 +291,11 @@ namespace MantaHost
         TRANSFORMSLib.TransformCollection TRANSFORMSLib.TransformManager.Configured { get { return Configured; } }
     }
 
-    public class TransformCollection : TRANSFORMSLib.TransformCollection
+    public class TransformCollection : Collection<Transform>, TRANSFORMSLib.TransformCollection
     {
-        private readonly List<Transform> transforms;
-
-        public TransformCollection(IEnumerable<Transform> transforms)
+        public TransformCollection(IEnumerable<Transform> transforms) : base(transforms)
         {
-            this.transforms = transforms.ToList();
         }
-
-        public int Count { get { return transforms.Count; } }
-        public object Item(object index) { return transforms[Convert.ToInt32(index) - 1]; }
-        public IEnumerator GetEnumerator() { return transforms.GetEnumerator(); }
     }
 
     /// <summary>
@@ -341,18 +344,11 @@ namespace MantaHost
         public object Plates { get { return plates; } }
     }
 
-    public class MatrixDataCollection : MATRIXDATALib.MatrixDataCollection
+    public class MatrixDataCollection : Collection<CommonMatrixData>, MATRIXDATALib.MatrixDataCollection
     {
-        private readonly List<CommonMatrixData> matrices;
-
-        public MatrixDataCollection(IEnumerable<XElement> matrices)
+        public MatrixDataCollection(IEnumerable<XElement> matrices) : base(matrices.Select(m => new CommonMatrixData(m)))
         {
-            this.matrices = matrices.Select(m => new CommonMatrixData(m)).ToList();
         }
-
-        public int Count { get { return matrices.Count; } }
-        public object Item(object elementNo) { return matrices[Convert.ToInt32(elementNo) - 1]; }
-        public IEnumerator GetEnumerator() { return matrices.GetEnumerator(); }
     }
 
     public class CommonMatrixData : ICommonMatrixData
