@@ -20,6 +20,12 @@ namespace Tests
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "workout-tests-" + Guid.NewGuid().ToString("N"));
         private readonly string oldDirectory = Directory.GetCurrentDirectory();
 
+        static TempRoot()
+        {
+            // A dialog must never wait for a click during the tests: with no display it throws.
+            Environment.SetEnvironmentVariable("DISPLAY", null);
+        }
+
         public TempRoot()
         {
             Directory.CreateDirectory(Folder);
