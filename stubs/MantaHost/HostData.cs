@@ -75,7 +75,7 @@ namespace MantaHost
             UseGLP = (bool?)file.Attribute("UseGLP") ?? false;
             ShortFileName = shortFileName;
             TransformManager = new TransformManager(file, template);
-            MatrixSettings = file.Elements("Plate").Take(1).Elements().Where(m => m.Name == "Raw")
+            MatrixSettings = file.Elements("Plate").Take(1).Elements("Raw")
                 .Concat(file.Elements("Plate").Take(1).Elements("Calculated"))
                 .Select(m => new MatrixSetting((int?)m.Attribute("Decimals") ?? 2)).ToList();
             GLP = new GLP(file.Elements("GLP").Elements("Field").Select(f => (string)f.Attribute("ShortName")));
@@ -215,14 +215,20 @@ namespace MantaHost
 
         int TEMPLATESLib.PlateLayout.this[int type, int group]
         {
-            get { return wells.Count(w => w.WellType == type && w.WellGroup == group); }
+            get { return PositionsOf(type, group).Count(); }
         }
 
         public int get_DetailGroupsOfWellType(int type) { return groups.Count(g => g.Item1 == type); }
 
         public int get_DetailWellIndex(int type, int group, int index)
         {
-            return Enumerable.Range(1, wells.Length).Where(p => wells[p - 1].WellType == type && wells[p - 1].WellGroup == group).ElementAt(index - 1);
+            return PositionsOf(type, group).ElementAt(index - 1);
+        }
+
+        /// <summary>The 1-based positions of a group's wells.</summary>
+        public IEnumerable<int> PositionsOf(int type, int group)
+        {
+            return Enumerable.Range(1, wells.Length).Where(p => wells[p - 1].WellType == type && wells[p - 1].WellGroup == group);
         }
 
         public int get_DetailWellGroup(int position) { return wells[position - 1].WellGroup; }
@@ -479,9 +485,7 @@ namespace MantaHost
         {
             var layout = (PlateLayout)template.PlateLayouts.Item(lzPlateNum + 1);
             var wells = Wells(lzMatrixNum, lzPlateNum);
-            pReason = string.Join(" ", Enumerable.Range(1, layout.Count)
-                .Where(p => layout.get_DetailWellType(p) == lGroupType && layout.get_DetailWellGroup(p) == lGroupNum)
-                .Select(p => wells[p - 1].Reason).Where(r => r != "").Distinct());
+            pReason = string.Join(" ", layout.PositionsOf(lGroupType, lGroupNum).Select(p => wells[p - 1].Reason).Where(r => r != "").Distinct());
         }
     }
 }
