@@ -137,6 +137,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ConfiguredFolderWithoutAMacroHoldsAHeaderOnlyTable()
+        {
+            // Blank is a selected well type that no plate uses, so the table has a header and no rows.
+            File.WriteAllText(root.PathOf("blank.exportconfig"), "<ExportConfig OutputFolder=\"reports\"><Table>" +
+                "<Table SampleTypes=\"Blank\" Format=\"Replicates\" IncludeHeadings=\"true\"><Columns><Column Matrix=\"1\" /></Columns></Table>" +
+                "</Table></ExportConfig>");
+            Assert.Equal("Sample ID Counts" + Environment.NewLine + Environment.NewLine, Export(root.PathOf("blank.exportconfig"), "out/blank.txt"));
+            Assert.True(File.Exists(root.PathOf("reports/blank.txt")));
+            Assert.False(File.Exists(root.PathOf("out/blank.txt")));
+        }
+
+        [Fact]
         public void ReportKeepsTheConfiguredText()
         {
             var config = FileHelpers.Deserialize<ExportConfig>(ExportConfigTests.Sample("Unknowns.exportconfig"));

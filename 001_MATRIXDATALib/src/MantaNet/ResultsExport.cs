@@ -211,14 +211,14 @@ namespace MantaNet
 
         IEnumerable<int> GetMaxColSizes(XElement table)
         {
-            // The number of columns is taken from the first row. Each width is the longest cell or
-            // header text in that column.
-            int numCols = table.XPathSelectElements("Row[1]/Col").Count();
+            // The number of columns is taken from the first row, or from the header when the table
+            // has no rows. Each width is the longest cell or header text in that column.
+            int numCols = table.XPathSelectElements(table.Element("Row") != null ? "Row[1]/Col" : "Header/Col").Count();
             bool hasHeader = table.XPathSelectElement("Header") != null;
             for (int colNumber = 1; colNumber <= numCols; colNumber++)
             {
                 var data = GetAllColNStrings(table, colNumber);
-                int max = data.Select(x => x.Length).Max();
+                int max = data.Select(x => x.Length).DefaultIfEmpty().Max();
                 if (hasHeader)
                 {
                     string text = table.XPathSelectElement(string.Format("Header/Col[{0}]", colNumber)).Value;
@@ -243,7 +243,8 @@ namespace MantaNet
 
         private void OutputGroupTable(StringBuilder sb, XElement table, bool isRightJustify, int numSpacesBetweenColumns)
         {
-            int numColsInFirstRow = table.XPathSelectElements("Row[1]/Col").Count();
+            // A table with a header and no rows takes its column count from the header.
+            int numColsInFirstRow = table.XPathSelectElements(table.Element("Row") != null ? "Row[1]/Col" : "Header/Col").Count();
 
             var colSeparatorMethod = GetColumnSeparator(table);
 
@@ -424,7 +425,7 @@ namespace MantaNet
                 return calcOutputFile;                
             }
             else
-                return outputFilePath;
+                return Path.Combine(folder, Path.GetFileName(outputFilePath));
         }
 
         private static void CheckOutputFilePath(string outputFilePath)
