@@ -207,6 +207,10 @@ namespace MantaNet
             {
                 writer.Write(roughOutput.ToString());
             }
+
+            // Removes the report's temp copy and the empty .tmp file that GetTempFileName created.
+            File.Delete(tempFile);
+            File.Delete(Path.ChangeExtension(tempFile, "tmp"));
         }
 
         IEnumerable<int> GetMaxColSizes(XElement table)
