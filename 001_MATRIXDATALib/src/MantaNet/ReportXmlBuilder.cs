@@ -417,14 +417,14 @@ namespace MantaNet
         {
             foreach (ExportConfigTableColumn col in mantaExportConfigTable.Columns)
             {
-                if (col.MatrixSpecified)
-                {
-                    yield return ra.GetMatrixName(col.Matrix);
-                }
-                else if (col.TransformTableDataSpecified)
+                if (col.TransformTableDataSpecified)
                 {
                     string transformName = ra.GetConfiguredTransform(col.TransformTableData).Name;
                     yield return transformName;
+                }
+                else if (col.MatrixSpecified)
+                {
+                    yield return ra.GetMatrixName(col.Matrix);
                 }
                 else if (!string.IsNullOrEmpty(col.Text))
                 {
