@@ -76,11 +76,12 @@ namespace MantaNet.Utility
             catch (System.Runtime.InteropServices.COMException cex)
             {
                 // 0x80040154 means the COM class is not registered, which is reported as a
-                // platform-target hint.
+                // platform-target hint. Any other COM error is passed on as it is.
                 if (cex.Message.Contains("0x80040154"))
                 {
                     throw new System.InvalidProgramException("Ensure that the project's platform target is set to x86 (and not Any)");
                 }
+                throw;
             }
             return ar;
         }
