@@ -15,12 +15,14 @@ namespace MantaNet.Utility.LinqExtensions
         internal static int IndexWhere<TSource>(this IEnumerable<TSource> source, Func<TSource, bool> predicate)
         {
             // Returns the 0-based position of the first match.
-            var items = source.GetEnumerator();
-            int idx = 0;
-            while (items.MoveNext())
+            using (var items = source.GetEnumerator())
             {
-                if (predicate(items.Current)) return idx;
-                ++idx;
+                int idx = 0;
+                while (items.MoveNext())
+                {
+                    if (predicate(items.Current)) return idx;
+                    ++idx;
+                }
             }
             return -1;
         }
