@@ -121,6 +121,17 @@ namespace Tests
             Assert.Equal(-3.0, HelperUtilities.TryParseNumericValue("-3"));
             Assert.True(double.IsNaN(HelperUtilities.TryParseNumericValue("NaN").Value));
             Assert.Null(HelperUtilities.TryParseNumericValue("1,2,x"));
+
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5, HelperUtilities.TryParseNumericValue("1.5"));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

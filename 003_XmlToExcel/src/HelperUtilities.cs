@@ -54,8 +54,9 @@ namespace XmlToExcel
             // be assigned on every path.
             isSpecialNumber = false;
 
-            // Try converting XML attribute to double value
-            if (double.TryParse(value, out doubleValue))
+            // Try converting XML attribute to double value. XML numbers use a point, whatever the
+            // machine's regional settings.
+            if (double.TryParse(value, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out doubleValue))
             {
                 // Set flag if special number
                 if (Double.IsInfinity(doubleValue) || Double.IsNaN(doubleValue))
