@@ -446,21 +446,27 @@ namespace WorkOutPlusWiz2Config
                 CreateCommandKey(regKey, secureCopyPaste, dupCmdLine, icon);
                 CreateCommandKey(regKey, secureDelete, delCmdLine, icon);
 
-                var sep = regKey.CreateSubKey(secureSeparator);
-                // CommandFlags 0x08 on a verb key is the Explorer flag that draws a separator
-                // after the item. The key has no command.
-                sep.SetValue("CommandFlags", 0x08, RegistryValueKind.DWord);
+                using (var sep = regKey.CreateSubKey(secureSeparator))
+                {
+                    // CommandFlags 0x08 on a verb key is the Explorer flag that draws a separator
+                    // after the item. The key has no command.
+                    sep.SetValue("CommandFlags", 0x08, RegistryValueKind.DWord);
+                }
             }
         }
 
         private static void CreateCommandKey(RegistryKey key, string name, string cmdLine, string icon)
         {
-            var secureKey = key.CreateSubKey(name);
-            // "Single" limits the verb to menus where exactly one file is selected.
-            secureKey.SetValue("MultiSelectModel", "Single");
-            secureKey.SetValue("Icon", icon);
-            var secureCmd = secureKey.CreateSubKey("command");
-            secureCmd.SetValue("", cmdLine);
+            using (var secureKey = key.CreateSubKey(name))
+            {
+                // "Single" limits the verb to menus where exactly one file is selected.
+                secureKey.SetValue("MultiSelectModel", "Single");
+                secureKey.SetValue("Icon", icon);
+                using (var secureCmd = secureKey.CreateSubKey("command"))
+                {
+                    secureCmd.SetValue("", cmdLine);
+                }
+            }
         }
 
         /// <summary>
@@ -479,10 +485,12 @@ namespace WorkOutPlusWiz2Config
 
         private static void SetupUserGroups()
         {
-            var context = new PrincipalContext(ContextType.Machine);
-            SetupJalraliaSecurityGroup(context);
+            using (var context = new PrincipalContext(ContextType.Machine))
+            {
+                SetupJalraliaSecurityGroup(context);
 
-            SetupWizUsersGroupMembers(context);
+                SetupWizUsersGroupMembers(context);
+            }
         }
 
         private static void SetupMantaSecurityTempFolderAccess(MantaPaths mantaPaths)
