@@ -213,11 +213,9 @@ namespace MantaNet
             File.Delete(Path.ChangeExtension(tempFile, "tmp"));
         }
 
-        IEnumerable<int> GetMaxColSizes(XElement table)
+        IEnumerable<int> GetMaxColSizes(XElement table, int numCols)
         {
-            // The number of columns is taken from the first row, or from the header when the table
-            // has no rows. Each width is the longest cell or header text in that column.
-            int numCols = table.XPathSelectElements(table.Element("Row") != null ? "Row[1]/Col" : "Header/Col").Count();
+            // Each width is the longest cell or header text in that column.
             bool hasHeader = table.XPathSelectElement("Header") != null;
             for (int colNumber = 1; colNumber <= numCols; colNumber++)
             {
@@ -255,7 +253,7 @@ namespace MantaNet
             bool isAutoSpacing = colSeparatorMethod == "AutoSpacing";
 
             // calc max col widths only if AutoSpacing
-            var maxColSizesArray = isAutoSpacing ? GetMaxColSizes(table).ToArray() : null;
+            var maxColSizesArray = isAutoSpacing ? GetMaxColSizes(table, numColsInFirstRow).ToArray() : null;
 
             bool hasHeader = table.XPathSelectElement("Header") != null;
 
