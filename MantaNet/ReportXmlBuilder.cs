@@ -43,16 +43,16 @@ namespace MantaNet
             //else nothing to output
         }
 
-        private static XElement CreateFields(Results ra, ExportConfigFields exportConfig, string outputMainFilename)         
+        private static XElement CreateFields(Results ra, ExportConfigFields exportConfigFields, string outputMainFilename)         
         {
             // Without a fields section the Fields table is omitted from the report.
-            if (exportConfig == null)
+            if (exportConfigFields == null)
             {
                 return null;
             }
             return new XElement("GroupTable", new XAttribute("Id", "Fields"),
-                                exportConfig.Field.Select(field =>
-                                    new XElement("Row", new XElement("Col", field.Title + exportConfig.Separator), new XElement("Col", ParseResult(ra, field.Result, field.Matrix, outputMainFilename)))  ));
+                                exportConfigFields.Field.Select(field =>
+                                    new XElement("Row", new XElement("Col", field.Title + exportConfigFields.Separator), new XElement("Col", ParseResult(ra, field.Result, field.Matrix, outputMainFilename)))  ));
 
         }
 
@@ -160,19 +160,19 @@ namespace MantaNet
             // count of 0 writes nothing.
             int numGroupsOfType = ra.GetNumGroupsOfTypeOnPlate(plateNum, typeId);
             // Flagged groups are excluded unless the configuration explicitly enables them.
-            bool includeEmptyGroups = mantaExportConfigTable.IncludeFlaggedGroupsSpecified ? mantaExportConfigTable.IncludeFlaggedGroups : false;
+            bool includeFlaggedGroups = mantaExportConfigTable.IncludeFlaggedGroupsSpecified ? mantaExportConfigTable.IncludeFlaggedGroups : false;
             for (int localGroupNum = 1; localGroupNum <= numGroupsOfType; localGroupNum++)
             {
-                bool shoulloutputgroup = true;
-                if (!includeEmptyGroups)
+                bool shouldOutputGroup = true;
+                if (!includeFlaggedGroups)
                 {
                     // Unless flagged groups are requested, a group is written only if
                     // WereAnyReplicatesInGroupRead says it was read, so groups with no read
                     // replicates leave no rows at all, not even an average row.
-                    shoulloutputgroup = ra.WereAnyReplicatesInGroupRead(plateNum, 1, typeId, localGroupNum);
+                    shouldOutputGroup = ra.WereAnyReplicatesInGroupRead(plateNum, 1, typeId, localGroupNum);
                 }
 
-                if(shoulloutputgroup)
+                if(shouldOutputGroup)
                 {
                     foreach (XElement row in CreateRowForGroup(ra, mantaExportConfigTable, typeId, plateNum, localGroupNum))
                     {
@@ -457,16 +457,16 @@ namespace MantaNet
             return include;
         }
 
-        private static XElement CreateText(string p)
+        private static XElement CreateText(string text)
         {
             // Null or empty text produces no Text element.
-            if (string.IsNullOrEmpty(p))
+            if (string.IsNullOrEmpty(text))
             {
                 return null;
             }
             return new XElement("Text",
                                 new XAttribute("ID", "Text"),
-                                p);
+                                text);
 
         }
 

@@ -333,18 +333,18 @@ namespace WorkOutPlusWiz2Config
         private static string GetWizConfigCopyFilePath()
         {
             var isWindowsVista7OrLater = IsWindowsVista7OrLater();
-            string wizConsoleFileMame;
+            string wizConsoleFileName;
             if (isWindowsVista7OrLater)
             {
-                wizConsoleFileMame = "WorkOutPlus_v2_WizUI.exe.config";
+                wizConsoleFileName = "WorkOutPlus_v2_WizUI.exe.config";
             }
             else
             {
-                wizConsoleFileMame = "WorkOutPlus_v1_WizUI.exe.config";
+                wizConsoleFileName = "WorkOutPlus_v1_WizUI.exe.config";
             }
 
             var configFolder = WizConfigFolder;
-            return Path.Combine(configFolder, wizConsoleFileMame);
+            return Path.Combine(configFolder, wizConsoleFileName);
         }
 
         /// <summary>
@@ -366,10 +366,10 @@ namespace WorkOutPlusWiz2Config
             }
             else
             {
-                var isWindows7OrLater = IsWindowsVista7OrLater();
-                parentDataFolderToUse = isWindows7OrLater ? ParentDataFolder : ParentDataFolderXP;
+                var isWindowsVista7OrLater = IsWindowsVista7OrLater();
+                parentDataFolderToUse = isWindowsVista7OrLater ? ParentDataFolder : ParentDataFolderXP;
 
-                if (!isWindows7OrLater)
+                if (!isWindowsVista7OrLater)
                 {
                     // On XP, WizUser gets full control of the shared documents folder. No account
                     // is denied there.
@@ -435,13 +435,13 @@ namespace WorkOutPlusWiz2Config
         /// "%1" is substituted by Explorer with the selected file. It is quoted, like the exe path,
         /// so that spaces are handled.
         /// </summary>
-        private static void AddFileOperationsForFile(string installFolder, string ex)
+        private static void AddFileOperationsForFile(string installFolder, string name)
         {
             var dupCmdLine = String.Format("\"{0}\\SecureFileOp.exe\" /duplicate \"%1\"", installFolder);
             var delCmdLine = String.Format("\"{0}\\SecureFileOp.exe\" /delete \"%1\"", installFolder);
             var icon = Path.Combine(installFolder, "SecurityManager.exe");
 
-            using (var regKey = GetRegistryKeyForShell(ex))
+            using (var regKey = GetRegistryKeyForShell(name))
             {
                 CreateCommandKey(regKey, secureCopyPaste, dupCmdLine, icon);
                 CreateCommandKey(regKey, secureDelete, delCmdLine, icon);

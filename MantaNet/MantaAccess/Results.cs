@@ -122,10 +122,10 @@ namespace MantaNet.MantaAccess
             for (int tableStringIndex = 1; tableStringIndex <= numGroups; ++tableStringIndex)
             {
                 var typeId = platelayout.get_DetailGroupType(tableStringIndex);
-                var globalGroupId = platelayout.get_DetailGroupNumber(tableStringIndex);
-                var localGroupId = ConvertLocalGroupNumberToGlobal(plateNum, typeId, globalGroupId);
+                var localGroupId = platelayout.get_DetailGroupNumber(tableStringIndex);
+                var globalGroupId = ConvertLocalGroupNumberToGlobal(plateNum, typeId, localGroupId);
                 // tableData is a 0-based list, while the layout details are indexed from 1.
-                ret.Add(new Tuple<int, int>(typeId, localGroupId), tableData[tableStringIndex - 1]);
+                ret.Add(new Tuple<int, int>(typeId, globalGroupId), tableData[tableStringIndex - 1]);
             }
             return ret;
         }
@@ -178,23 +178,22 @@ namespace MantaNet.MantaAccess
             {
                 if (this.parser == null)
                 {
-                    var dynamicParser = new Parser();
+                    var newParser = new Parser();
 
                     // Base object instances
-                    dynamicParser.RawData = this.assayResultsVersionToUse.RawData;
-                    dynamicParser.CalcData = this.assayResultsVersionToUse.CalculatedData;
-                    dynamicParser.Template = this.Template;
-                    dynamicParser.Transforms = this.TransformManager.Configured;
+                    newParser.RawData = this.assayResultsVersionToUse.RawData;
+                    newParser.CalcData = this.assayResultsVersionToUse.CalculatedData;
+                    newParser.Template = this.Template;
+                    newParser.Transforms = this.TransformManager.Configured;
 
                     // Other basic attributes
-                    Parser x = dynamicParser;
-                    x.NumAvailableTransforms = ((TransformCollection)this.TransformManager.Configured).Count;
-                    dynamicParser.DefaultMatrix = 1;
-                    dynamicParser.DefaultPlate = 1;
-                    dynamicParser.PlateNum = 1;
-                    dynamicParser.WellAssociated = false;
+                    newParser.NumAvailableTransforms = this.TransformManager.Configured.Count;
+                    newParser.DefaultMatrix = 1;
+                    newParser.DefaultPlate = 1;
+                    newParser.PlateNum = 1;
+                    newParser.WellAssociated = false;
 
-                    this.parser = dynamicParser;
+                    this.parser = newParser;
                 }
                 return this.parser;
             }
@@ -502,8 +501,8 @@ namespace MantaNet.MantaAccess
 
         internal bool WasRead(IKineticWellData wellData)
         {
-            IStatusesBase statues = wellData;
-            return statues.ReadStatus == READSTATUS.READSTATUS_OK;
+            IStatusesBase statuses = wellData;
+            return statuses.ReadStatus == READSTATUS.READSTATUS_OK;
         }
 
         /// <summary>

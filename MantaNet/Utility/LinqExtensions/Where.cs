@@ -51,17 +51,17 @@ namespace MantaNet.Utility.LinqExtensions
         {
             var enumerator = source.GetEnumerator();
             TSource current = default(TSource);
-            bool isFirst = false;
+            bool firstTaken = false;
             if (!enumerator.MoveNext()) yield break;
             while (true)
             {
                 TSource previous;
                 // The first pass takes "previous" from the enumerator. Later passes reuse the
                 // element read on the pass before, so each element is read only once.
-                if (!isFirst)
+                if (!firstTaken)
                 {
                     previous = enumerator.Current;
-                    isFirst = true;
+                    firstTaken = true;
                 }
                 else
                 {
