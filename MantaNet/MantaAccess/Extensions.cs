@@ -82,7 +82,7 @@ namespace MantaNet.MantaAccess
         }
 
         /// <summary>
-        /// Performs a liner search over the MDC each time this is called
+        /// Performs a linear search over the MDC each time this is called
         /// </summary>
         internal static MATRIXDATALib.MatrixDataCollection GetMatrixDataCollection(this MATRIXDATALib.PlatesData platesData, int iPlateNum)
         {
@@ -168,7 +168,7 @@ namespace MantaNet.MantaAccess
         /// </summary>
         internal static int GetNumPlatesPlateLayoutToRead(this TEMPLATESLib.Template template)
         {
-            //模板文件可以由多个板布局和板平板中的实验井。
+            // A template file can hold several plate layouts, and the plates hold the assay's wells.
             var pTemplateFilePlate = template.PlateLayoutsToRead as TEMPLATESLib.PlateLayouts;
             Debug.Assert(pTemplateFilePlate != null);
             return pTemplateFilePlate.Count;
@@ -217,12 +217,12 @@ namespace MantaNet.MantaAccess
         }
 
         /// <summary>
-        /// 根据指定的模板扫描版面并创建两个列表。
-        /// 第一个包含在模板以及该类型所用的孔数中使用的所有井型的列表
-        /// 最初是可见的（至少一个板中至少有一个已配置井）
-        /// 第二项具有listOfUsedGroups中对应条目的数量
+        /// Scans the plate layouts of the given template and creates two lists.
+        /// The first lists every well type used in the template
+        /// that is initially visible (at least one configured well on at least one plate)
+        /// The second holds the number of wells for the matching entry in listOfUsedGroups
         /// 
-        /// 这个例程在模板使用过时危险的。该模板是可变的，应使用其他地方提供的这些扫描功能（计算）
+        /// This routine is dangerous when the template is out of date. The template is mutable; the scanning functions (calculations) provided elsewhere should be used
         /// </summary>
         /// <param name="template">The template to scan the plate layouts from.</param>
         /// <param name="bAllPlates">Either scan all plates, or, just the first one.</param>
@@ -242,7 +242,7 @@ namespace MantaNet.MantaAccess
                 // Scan plates
                 foreach (TEMPLATESLib.PlateLayout pTemplateFilePlate in pTemplateFilePlates)
                 {
-                    // 'Templatefilepalt'代表模板中的一个可见板
+                    // 'pTemplateFilePlate' represents one visible plate in template
                     int iCount = pTemplateFilePlate.get_DetailGroupsOfWellType(iCurWellType);
                     if (iCount > 0)
                     {
@@ -295,7 +295,7 @@ namespace MantaNet.MantaAccess
             // Like template.NumPlates
             for (int iPlate = 1; iPlate <= iPlateNum; iPlate++)
             {
-                // 'Templatefilepalt' represents one visible plate in template
+                // 'pTemplateFilePlate' represents one visible plate in template
                 var pTemplateFilePlate = template.GetPlateLayoutToRead(iPlate);
 
                 iCount = pTemplateFilePlate.get_DetailGroupsOfWellType(iTypeID);
