@@ -281,24 +281,21 @@ namespace MantaNet
 
         private static string GetResultForPosition(Results ra, ExportConfigTable mantaExportConfigTable, int position, DataForColumn col, int plateNum)
         {
+            if (col.Matrix != null)
             {
-                if (col.Matrix != null)
-                {
-                    return ra.GetEndpointValueAsString(col.MatrixNum, col.Matrix, col.NumFormat, col.MatrixFlaggedReason, position, plateNum);
-                }
+                return ra.GetEndpointValueAsString(col.MatrixNum, col.Matrix, col.NumFormat, col.MatrixFlaggedReason, position, plateNum);
+            }
 
-                if (col.TransformTableDataDictionary!=null )
-                {
-                    throw new Results.MantaAccessResultsException(
-                        "Cannot use Column with TransformTableData with Format=ReplicatesThenAverage");
-                }
+            if (col.TransformTableDataDictionary!=null )
+            {
+                throw new Results.MantaAccessResultsException(
+                    "Cannot use Column with TransformTableData with Format=ReplicatesThenAverage");
+            }
 
-                string text = col.Text;
-                int typeId;
-                int localGroupNum;
-                ra.GetTypeGroupForPosition(position, plateNum,out typeId, out localGroupNum);
-                return ExpandTextMacros(ra, mantaExportConfigTable, typeId, localGroupNum, plateNum, text, position);
-            }      
+            int typeId;
+            int localGroupNum;
+            ra.GetTypeGroupForPosition(position, plateNum,out typeId, out localGroupNum);
+            return ExpandTextMacros(ra, mantaExportConfigTable, typeId, localGroupNum, plateNum, col.Text, position);
         }
 
         private static string GetGroupDataForCol(Results ra, ExportConfigTable mantaExportConfigTable, int typeId, int localGroupNum, int plateNum, DataForColumn col)
@@ -308,8 +305,7 @@ namespace MantaNet
             // data, so a transform column cannot appear in replicate rows.
             if (!string.IsNullOrEmpty(col.Text))
             {
-                string text = col.Text;
-                return ExpandTextMacros(ra, mantaExportConfigTable, typeId, localGroupNum, plateNum, text);
+                return ExpandTextMacros(ra, mantaExportConfigTable, typeId, localGroupNum, plateNum, col.Text);
             }
             if (col.Matrix != null)
             {
@@ -325,9 +321,7 @@ namespace MantaNet
             // The dictionary is keyed by (type id, global group number), not the per-plate local
             // number, so the local number must be converted first. A key that is not present makes
             // the indexer throw KeyNotFoundException.
-            var trasformResult = col.TransformTableDataDictionary[new Tuple<int, int>(typeId, globalGroupNum)];
-                
-            return trasformResult;
+            return col.TransformTableDataDictionary[new Tuple<int, int>(typeId, globalGroupNum)];
         }
 
         private static string ExpandTextMacros(Results ra, ExportConfigTable mantaExportConfigTable, int typeId, int localGroupNum, int plateNum, string text, int position = -1)
@@ -349,8 +343,7 @@ namespace MantaNet
             }
             if (text.Contains("{Protocol}"))
             {
-                var protocol = ra.ProtocolName;
-                text = text.Replace("{Protocol}", protocol);
+                text = text.Replace("{Protocol}", ra.ProtocolName);
             }
             if (text.Contains("{Results}"))
             {
@@ -419,8 +412,7 @@ namespace MantaNet
             {
                 if (col.TransformTableDataSpecified)
                 {
-                    string transformName = ra.GetConfiguredTransform(col.TransformTableData).Name;
-                    yield return transformName;
+                    yield return ra.GetConfiguredTransform(col.TransformTableData).Name;
                 }
                 else if (col.MatrixSpecified)
                 {

@@ -236,7 +236,6 @@ namespace MantaNet
 
         IEnumerable<string> GetAllColNStrings(XElement table, int columnNumber)
         {
-            int numCols = table.XPathSelectElements("Row[1]/Col").Count();
             foreach (var x in table.XPathSelectElements(string.Format("Row/Col[{0}]", columnNumber)))
             {
                 yield return x.Value;
@@ -385,7 +384,6 @@ namespace MantaNet
         private static void TransformXslt(string outputFilePath, XDocument xDoc, string xslFilePath)
         {
             XmlReader xmlReader = xDoc.Root.CreateReader();
-            XsltSettings settings = new XsltSettings(false, true);
             XPathDocument dataDoc = new XPathDocument(xmlReader);
             XslTransform xslt = new XslTransform();
             xslt.Load(xslFilePath);
@@ -436,8 +434,6 @@ namespace MantaNet
             // already exists. The directory must also exist before the create probe.
             FileHelpers.ZapFile(outputFilePath);
             FileHelpers.EnsureDirectoryExistsForFilePath(outputFilePath);
-            var folder = Path.GetDirectoryName(outputFilePath);
-            var fileInfo = new DirectoryInfo(outputFilePath);
             if (!FileHelpers.CanCreate(outputFilePath))
             {
                 throw new FileNotFoundException(string.Format("File could not be exported to {0}.  Check that you have permission to create files in this location.", outputFilePath));

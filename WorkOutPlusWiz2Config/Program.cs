@@ -332,9 +332,8 @@ namespace WorkOutPlusWiz2Config
 
         private static string GetWizConfigCopyFilePath()
         {
-            var isWindowsVista7OrLater = IsWindowsVista7OrLater();
             string wizConsoleFileName;
-            if (isWindowsVista7OrLater)
+            if (IsWindowsVista7OrLater())
             {
                 wizConsoleFileName = "WorkOutPlus_v2_WizUI.exe.config";
             }
@@ -343,8 +342,7 @@ namespace WorkOutPlusWiz2Config
                 wizConsoleFileName = "WorkOutPlus_v1_WizUI.exe.config";
             }
 
-            var configFolder = WizConfigFolder;
-            return Path.Combine(configFolder, wizConsoleFileName);
+            return Path.Combine(WizConfigFolder, wizConsoleFileName);
         }
 
         /// <summary>
@@ -353,8 +351,7 @@ namespace WorkOutPlusWiz2Config
         /// </summary>
         private static bool IsWindowsVista7OrLater()
         {
-            var ov = Environment.OSVersion;
-            return ov.Version.Major > 5;
+            return Environment.OSVersion.Version.Major > 5;
         }
 
         private static void SetupWorkOutParentFolder(MantaPaths mantaPaths, bool setupForSecurity)
@@ -780,8 +777,7 @@ namespace WorkOutPlusWiz2Config
                 var authorisationGroupsConfigPath = authorisationGroupsConfigFile.Attribute("value").Value;
                 // A relative value is resolved against the config file's folder. If the value is
                 // already absolute, Path.Combine returns it unchanged.
-                var fullPathToAuthorisationGroupsConfig = Path.Combine(Path.GetDirectoryName(mantaConfigFileName), authorisationGroupsConfigPath);
-                return fullPathToAuthorisationGroupsConfig;
+                return Path.Combine(Path.GetDirectoryName(mantaConfigFileName), authorisationGroupsConfigPath);
             }
             catch (Exception)
             {

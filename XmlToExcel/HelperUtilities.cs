@@ -171,7 +171,7 @@ namespace XmlToExcel
                 columnName = Convert.ToChar(65 + modulo).ToString() + columnName;
                 // Removes the last letter's share before dividing, e.g. 28 gives (28 - 1) / 26 =
                 // 1, which becomes "A".
-                dividend = (int)((dividend - modulo) / 26);
+                dividend = (dividend - modulo) / 26;
             }
 
             return columnName;
@@ -281,7 +281,6 @@ namespace XmlToExcel
                 }
                 else if (elem is TextInfo)
                 {
-                    TextInfo text = (TextInfo)elem;
                     // Each text element takes exactly one column.
                     currentStart += 1;
                 }

@@ -98,8 +98,7 @@ namespace MantaNet.MantaAccess
                     ++iPlates;
                     if (iPlateNum == iPlates)
                     {
-                        var d = plate as MATRIXDATALib.MatrixDataCollection;
-                        return d;
+                        return plate as MATRIXDATALib.MatrixDataCollection;
                     }
                 }
             }
@@ -185,8 +184,7 @@ namespace MantaNet.MantaAccess
             Debug.Assert(iPlateNum <= pTemplateFilePlates.Count);
 
             // Plate layouts are one based; the upper bound is checked only by the debug assertion.
-            var pTemplateFilePlate = pTemplateFilePlates.Item(iPlateNum) as TEMPLATESLib.PlateLayout;
-            return pTemplateFilePlate;
+            return pTemplateFilePlates.Item(iPlateNum) as TEMPLATESLib.PlateLayout;
         }
 
         internal static bool IsTypeUsedOnAnyReadPlate(this TEMPLATESLib.Template template, int iTypeID)

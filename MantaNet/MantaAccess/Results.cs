@@ -270,8 +270,7 @@ namespace MantaNet.MantaAccess
             }
 
             this.CheckWellIsOneBased(well);
-            var ret = matrix[well - 1];
-            return ret;
+            return matrix[well - 1];
         }
 
         /// <summary>
@@ -350,8 +349,7 @@ namespace MantaNet.MantaAccess
             if (!value.Item1)
             {
                 this.PrepareParser(matrixFlaggedReason);
-                var whyMissing = EvaluateReasonForPosition(matrixFlaggedReason, matrixNum, plateNum, well);
-                return whyMissing;
+                return EvaluateReasonForPosition(matrixFlaggedReason, matrixNum, plateNum, well);
             }
 
             return FormatResult(numFormat, value);
@@ -412,8 +410,7 @@ namespace MantaNet.MantaAccess
             }
 
             this.PrepareParser(matrixFlaggedReason);
-            var whyMissing = EvaluateReasonForGroup(matrixNum, matrixFlaggedReason, plateNum, type, localGroupNum);
-            return whyMissing;
+            return EvaluateReasonForGroup(matrixNum, matrixFlaggedReason, plateNum, type, localGroupNum);
         }
 
         /// <summary>
@@ -565,8 +562,7 @@ namespace MantaNet.MantaAccess
         internal string GetMatrixName(int matrixNum)
         {
             CheckMatrixOneBased(matrixNum);
-            var commonMatrixData = this.GetCommonMatrixData(1, matrixNum);
-            return commonMatrixData.Name;
+            return this.GetCommonMatrixData(1, matrixNum).Name;
         }
 
         /// <summary>
@@ -588,9 +584,7 @@ namespace MantaNet.MantaAccess
                     numTransforms));
             }
 
-            ITransform ret = (ITransform)configuredTransforms.Item(transformNum);
-
-            return ret;
+            return (ITransform)configuredTransforms.Item(transformNum);
         }
 
         /// <summary>
@@ -720,8 +714,7 @@ namespace MantaNet.MantaAccess
                 throw new InvalidProgramException(string.Format("There are no groups of type {0} on plate {1}", type, plateNum));
             }
 
-            int globalGroupNum = localGroupNum + firstGroupIdForType - 1;
-            return globalGroupNum;
+            return localGroupNum + firstGroupIdForType - 1;
         }
 
         private static void CheckGroupNum(int groupNum)
@@ -803,9 +796,7 @@ namespace MantaNet.MantaAccess
             // loop starts at 1 to get a 1 based index
             for (int i = 1; i <= num; ++i)
             {
-                var position = platelayout.get_DetailWellIndex(type, globalGroupNum, i);
-
-                yield return position;
+                yield return platelayout.get_DetailWellIndex(type, globalGroupNum, i);
             }
         }
 
@@ -818,17 +809,15 @@ namespace MantaNet.MantaAccess
             // Layout positions are 1-based while GetPositionId expects 0-based, which is why id -
             // 1 is passed.
             var positionNamesArray = positions.Select(id => GetPositionId(id - 1, layoutWidth)); // Expects a 0-based ID
-            string positionsAsCsv = string.Join(",", positionNamesArray);
-            return positionsAsCsv;
+            return string.Join(",", positionNamesArray);
         }
 
         private int LayoutWidth(int plateNum)
         {
             PlateLayout plateLayout = this.GetPlateLayoutToRead(plateNum);
-            ITemplate t = plateLayout.Template as ITemplate;
+            ITemplate template = plateLayout.Template as ITemplate;
 
-            int x = t.Width;
-            return x;
+            return template.Width;
         }
 
         /// <summary>
@@ -1015,8 +1004,7 @@ namespace MantaNet.MantaAccess
     {
         CheckParams(plate, matrix);
         ICommonMatrixData commonMatrixData = this.GetCommonMatrixData(plate, matrix);
-        var ret = (commonMatrixData.Wells as IEnumerable).GetEnumerator();
-        return ret;
+        return (commonMatrixData.Wells as IEnumerable).GetEnumerator();
     }
 
         /// <summary>
@@ -1036,8 +1024,7 @@ namespace MantaNet.MantaAccess
 
             // The 1-based index from GetPlatesDataForMatrix becomes 0-based here, so calculated
             // index 2 reads element 1.
-            var purportedCommonMatrixData = allMatrixData.GetCommonMatrixData(matrixIndexIntoPlatesData - 1);
-            return purportedCommonMatrixData;
+            return allMatrixData.GetCommonMatrixData(matrixIndexIntoPlatesData - 1);
         }
 
         /// <summary>
@@ -1047,28 +1034,22 @@ namespace MantaNet.MantaAccess
         internal INumFormat GetNumFormatForMatrix(int matrix)
         {
             CheckMatrixOneBased(matrix);
-            var matrixSettings = this.assayProtocolVersionToUse.MatrixSettings;
-            var settings = matrixSettings as IEnumerable;
-            var numFormat = settings.Cast<INumFormat>().ElementAt(matrix - 1);
-            return numFormat;
+            var settings = this.assayProtocolVersionToUse.MatrixSettings as IEnumerable;
+            return settings.Cast<INumFormat>().ElementAt(matrix - 1);
         }
 
         internal IMatrixSettings GetMatrixSettingsForMatrix(int matrix)
         {
             CheckMatrixOneBased(matrix);
-            var matrixSettings = this.assayProtocolVersionToUse.MatrixSettings;
-            var settings = matrixSettings as IEnumerable;
-            var matrixSetting = settings.Cast<IMatrixSettings>().ElementAt(matrix - 1);
-            return matrixSetting;
+            var settings = this.assayProtocolVersionToUse.MatrixSettings as IEnumerable;
+            return settings.Cast<IMatrixSettings>().ElementAt(matrix - 1);
         }
 
         internal IMatrixFlaggedReason GetMatrixFlaggedReasonForMatrix(int matrix)
         {
             CheckMatrixOneBased(matrix);
-            var matrixSettings = this.assayProtocolVersionToUse.MatrixSettings;
-            var settings = matrixSettings as IEnumerable;
-            var matrixSetting = settings.Cast<IMatrixFlaggedReason>().ElementAt(matrix - 1);
-            return matrixSetting;
+            var settings = this.assayProtocolVersionToUse.MatrixSettings as IEnumerable;
+            return settings.Cast<IMatrixFlaggedReason>().ElementAt(matrix - 1);
         }
 
         private static void CheckMatrixOneBased(int matrix)
@@ -1136,8 +1117,7 @@ namespace MantaNet.MantaAccess
                 // Rebases onto the calculated data, so matrixNum 5 with 3 raw matrices gives 5 - 3
                 // = index 2.
                 matrixIndexIntoPlatesData = matrixNum - numRawDataMatrices;
-                var calcData = arv.CalculatedData as PlatesData;
-                return calcData;
+                return arv.CalculatedData as PlatesData;
             }
 
             matrixIndexIntoPlatesData = matrixNum;

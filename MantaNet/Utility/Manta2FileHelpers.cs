@@ -58,9 +58,7 @@ namespace MantaNet.Utility
 
             // Loaded files pass false, so the results are used as stored rather than switching to
             // the next uncalculated version.
-            var ra = new Results(ar, false);
-
-            return ra;
+            return new Results(ar, false);
         }
 
         private static AssayResults CreateAssayResults()

@@ -36,8 +36,7 @@ namespace MantaNet.Utility.LinqExtensions
             int idx = 0;
             while (items.MoveNext())
             {
-                var curr = items.Current;
-                if (predicate(curr))
+                if (predicate(items.Current))
                     yield return idx;
                 ++idx;
             }
